@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class KunaiAnimation : MonoBehaviour
+{
+    public float blinkTime = 0.01f;
+    private float nextBlink;
+
+    private float startPos = 90f;
+    private int side = 1;
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Rocks the knife 2 degrees per step between 70 and 110, centred on 90.
+        if (Time.time > nextBlink)
+        {
+            nextBlink = Time.time + blinkTime;
+
+            if (side == 1)
+            {
+                startPos += 2f;
+                // Exact equality holds because startPos starts at 90 and only moves in steps of 2.
+                if (startPos == 110f)
+                {
+                    side = -1;
+                }
+            }
+            else {
+                startPos -= 2f;
+                if (startPos == 70f)
+                {
+                    side = 1;
+                }
+            }
+            transform.rotation = Quaternion.Euler(0f, 0f, startPos);
+        }    
+    }
+}
