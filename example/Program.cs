@@ -46,7 +46,7 @@ static string Show(GameObject o)
 {
     Vector3 p = o.transform.position;
     Quaternion q = o.transform.rotation;
-    return $"{o.name} ({p.x:0.##}, {p.y:0.##}, {p.z:0.##}) angle y {Angle(q.y, q.w):0.#} z {Angle(q.z, q.w):0.#}"
+    return $"{o.name} ({Round(p.x)}, {Round(p.y)}, {Round(p.z)}) angle y {Round(Angle(q.y, q.w))} z {Round(Angle(q.z, q.w))}"
         + (o.GetComponent<Text>() is Text text ? " text " + text.text : "")
         + (o.GetComponent<TextMesh>() is TextMesh mesh ? " text " + mesh.text : "")
         + (o.GetComponent<Scrollbar>() is Scrollbar bar ? $" size {bar.size:0.##}" : "")
@@ -55,6 +55,8 @@ static string Show(GameObject o)
         + (o.GetComponent<Slider>() is Slider slider ? $" value {slider.value:0.##}" : "")
         + (o.GetComponent<AudioSource>() is AudioSource audio ? $" volume {audio.volume:0.##}" : "");
 }
+
+static float Round(float value) => MathF.Round(value, 2) + 0f; // no "-0"
 
 static float Angle(float sin, float cos)
 {
