@@ -88,10 +88,10 @@ namespace UnityEngine
                     continue;
                 foreach (var ground in boxes.Where(g => !g.isTrigger && g.GetComponent<Rigidbody2D>() == null))
                 {
-                    float top = ground.Bounds().y1;
-                    if (body.velocity.y <= 0 && bottom >= top - Skin && Overlap(box.Bounds(), ground.Bounds(), 0))
+                    var g = ground.Bounds();
+                    if (body.velocity.y <= 0 && bottom >= g.y1 - Skin && Overlap(box.Bounds(), g, 0))
                     {
-                        body.transform.position += new Vector3(0, top - box.Bounds().y0);
+                        body.transform.position += new Vector3(0, g.y1 - box.Bounds().y0);
                         body.velocity.y = 0;
                     }
                 }
