@@ -63,7 +63,7 @@ namespace UnityEngine
         /// <summary>A button wired to the method: every active behaviour that has it gets it.</summary>
         public static int Click(string method, object arg)
         {
-            int receivers = objects.Where(o => o.activeInHierarchy).ToList().Count(o => o.live && Send(o, method, arg));
+            int receivers = objects.ToList().Count(o => o.activeInHierarchy && Send(o, method, arg));
             Flush();
             return receivers;
         }
@@ -102,7 +102,7 @@ namespace UnityEngine
 
         private static void Each(string method, bool starting = false)
         {
-            foreach (var behaviour in objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+            foreach (var behaviour in objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
                 if (behaviour.gameObject.activeInHierarchy && behaviour.started != starting)
                 {
                     behaviour.started = true;
