@@ -272,8 +272,8 @@ public class PlayerControl : MonoBehaviour
                 {
                     Debug.Log("SET KILL 1");
                     power1.color = new Color32(255, 255, 255, 255);
-                    // The 2 s cooldown is shorter than the 3 s boost, so boosts can overlap; each
-                    // coroutine resets attackPoint on its own schedule.
+                    // The 2 s cooldown is shorter than the 3 s boost, so boosts can overlap; only the
+                    // latest boost's coroutine resets attackPoint.
                     nextPower = Time.time + powerCooldown;
                     attackPoint = 20;
                     canJump = true;
@@ -304,7 +304,7 @@ public class PlayerControl : MonoBehaviour
                     power3.color = new Color32(255, 255, 255, 255);
                     nextPower = Time.time + powerCooldown;
                     attackPoint = 40;
-                    // Skill 3 disables jumping; only skill 1 or 2 sets canJump back to true.
+                    // Skill 3 disables jumping until its boost ends or skill 1 or 2 is used.
                     canJump = false;
                     StartCoroutine(WaitForDisablePower(power3));
 
@@ -410,13 +410,18 @@ public class PlayerControl : MonoBehaviour
         }
     }
     /// <summary>
-    /// After 3 s, dims the icon to alpha 140 and restores base attack 10.
+    /// After 3 s, dims the icon to alpha 140 and, unless a later skill was used, restores base
+    /// attack 10 and jumping.
     /// </summary>
     IEnumerator WaitForDisablePower(Image power)
     {
+        float nextPowerAtStart = nextPower;
         yield return new WaitForSeconds(3f);
         power.color = new Color32(255, 255, 255, 140);
+        if (nextPower != nextPowerAtStart)
+            yield break;
         attackPoint = 10;
+        canJump = true;
     }
 
 
