@@ -49,6 +49,7 @@ public class PlayerControl : MonoBehaviour
     private float nextKunai;
     public Transform sword;
     private bool getSword = false;
+    private bool jumpPressed;
 
     // Start is called before the first frame update
     void Start()
@@ -65,13 +66,15 @@ public class PlayerControl : MonoBehaviour
     void Update()
     {
        // Attack input is polled in Update because key-down events are reset every frame.
+       // So are the skill and jump keys; the jump waits for the next physics step.
+       jumpPressed |= Input.GetKeyDown("w");
        AttackController();
+       SkillsController();
     }
 
     void FixedUpdate()
     {
         MoveController();
-        SkillsController();
     }
 
     void Die()
@@ -111,8 +114,9 @@ public class PlayerControl : MonoBehaviour
             anim.SetTrigger("WalkToJump");
         }
        
-        if (Input.GetKeyDown("w"))
+        if (jumpPressed)
         {
+            jumpPressed = false;
             Debug.Log("canjump" + canJump);
             // Two jumps are allowed until a Floor contact clears both flags; canJump false blocks
             // every jump.

@@ -74,12 +74,13 @@ public class JobTests
             Run(1, "w");
             Run(2);
             Run(1, third == 1 ? "w" : "");
+            Run(1);
             heights[third] = Find("Player").transform.position.y;
         }
         Assert.True(heights[0] > 0.3f);
         Assert.Equal(heights[0], heights[1]);
         RunUntil(() => Player.rb.velocity.y == 0);
-        Run(1, "w");
+        Run(2, "w");
         Assert.True(Player.rb.velocity.y > 0);
     }
 
@@ -251,7 +252,7 @@ public class JobTests
         Assert.Equal(90, Enemy.health);
         Place(7.2f);
         Run(1, "3");
-        Run(1, "w");
+        Run(2, "w");
         Assert.True(Player.rb.velocity.y <= 0);
         Run(1, "2");
         Place(26);
@@ -259,7 +260,7 @@ public class JobTests
         Assert.Equal(50, Enemy.health);
         Run(100);
         Run(1, "1");
-        Run(1, "w");
+        Run(2, "w");
         Assert.True(Player.rb.velocity.y > 0);
     }
 
