@@ -175,17 +175,16 @@ public class PlayerControl : MonoBehaviour
             nextKunai = Time.time + kunaiCooldown;
 
             kunai--;
-            BoxCollider2D boxKunai = GetComponent<BoxCollider2D>();
             if (lookingSide == true)
             {
                 // Spawns 2 units ahead and 0.75 up; speedKunai 15 gives 15 units per second.
-                GameObject newKunai = Instantiate(kunaiGO, new Vector2(transform.position.x + 2f, transform.position.y + 0.75f), this.transform.rotation) as GameObject;
+                GameObject newKunai = Instantiate(kunaiGO, new Vector2(transform.position.x + 2f, transform.position.y + 0.75f), this.transform.rotation);
                 Rigidbody2D rbKunai = newKunai.GetComponent<Rigidbody2D>();
                 rbKunai.velocity = new Vector2(1f * speedKunai, 0f);
             }
             else
             {
-                GameObject newKunai = Instantiate(kunaiGO, new Vector2(transform.position.x - 2f, transform.position.y + 0.75f), flipY(this.transform.rotation)) as GameObject;
+                GameObject newKunai = Instantiate(kunaiGO, new Vector2(transform.position.x - 2f, transform.position.y + 0.75f), flipY(this.transform.rotation));
                 Rigidbody2D rbKunai = newKunai.GetComponent<Rigidbody2D>();
                 rbKunai.velocity = new Vector2(-1f * speedKunai, 0f);
 
@@ -198,8 +197,8 @@ public class PlayerControl : MonoBehaviour
     void Attack()
     {
         Debug.Log("ATTACK VALUE " + attackPoint);
-        Vector2 direction = new Vector2();
-        Vector2 position = new Vector2();
+        Vector2 direction;
+        Vector2 position;
         if (lookingSide == true)
         {
             direction = this.transform.TransformDirection(Vector2.right);
