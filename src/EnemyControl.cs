@@ -92,10 +92,10 @@ public class EnemyControl : MonoBehaviour
     /// <summary>
     /// Subtracts the full amount; at zero or below, rolls drops and destroys the enemy.
     /// </summary>
-    void TakeDamage(int attackPoint)
+    void TakeDamage(int damage)
     {
         Debug.Log("Previous health = " + health);
-        this.health -= attackPoint;
+        this.health -= damage;
         Debug.Log("After health = " + health);
 
         if (health <= 0)

@@ -227,16 +227,16 @@ public class PlayerControl : MonoBehaviour
         }
     }
 
-    void TakeDamage(int attackPoint)
+    void TakeDamage(int damage)
     {
         if (Input.GetKey("l"))
         {
             // Holding L halves damage with integer division, e.g. 15 becomes 7.
-            health -= (attackPoint / 2);
+            health -= (damage / 2);
         }
         else
         {
-            health -= attackPoint;
+            health -= damage;
 
         }
         this.healthBar.size = health / 100f;
