@@ -254,9 +254,9 @@ public class PlayerControl : MonoBehaviour
         this.health += healPoints;
         Debug.Log("Me voy a curar");
         // Capped at 100: a 20-point potion at 90 health gives 100.
-        if (health > 100)
+        if (health > maximumHealth)
         {
-            health = 100;
+            health = maximumHealth;
         }
         this.healthBar.size = health / 100f;
 
