@@ -5,7 +5,7 @@ public class HealthPotionAnimation : MonoBehaviour
     public float blinkTime = 0.3f;
     private float nextBlink;
 
-    private float startPos;
+    private float angle;
     private int side = 1;
     void Start()
     {
@@ -22,22 +22,22 @@ public class HealthPotionAnimation : MonoBehaviour
 
             if (side == 1)
             {
-                startPos += 2f;
-                // Exact equality holds because startPos starts at 0 and only moves in steps of 2.
-                if (startPos == 20f)
+                angle += 2f;
+                // Exact equality holds because angle starts at 0 and only moves in steps of 2.
+                if (angle == 20f)
                 {
                     side = -1;
                 }
             }
             else
             {
-                startPos -= 2f;
-                if (startPos == -20f)
+                angle -= 2f;
+                if (angle == -20f)
                 {
                     side = 1;
                 }
             }
-            transform.rotation = Quaternion.Euler(0f, 0f, startPos);
+            transform.rotation = Quaternion.Euler(0f, 0f, angle);
         }
     }
 }

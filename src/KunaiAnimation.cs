@@ -5,7 +5,7 @@ public class KunaiAnimation : MonoBehaviour
     public float blinkTime = 0.01f;
     private float nextBlink;
 
-    private float startPos = 90f;
+    private float angle = 90f;
     private int side = 1;
     void Start()
     {
@@ -22,21 +22,21 @@ public class KunaiAnimation : MonoBehaviour
 
             if (side == 1)
             {
-                startPos += 2f;
-                // Exact equality holds because startPos starts at 90 and only moves in steps of 2.
-                if (startPos == 110f)
+                angle += 2f;
+                // Exact equality holds because angle starts at 90 and only moves in steps of 2.
+                if (angle == 110f)
                 {
                     side = -1;
                 }
             }
             else {
-                startPos -= 2f;
-                if (startPos == 70f)
+                angle -= 2f;
+                if (angle == 70f)
                 {
                     side = 1;
                 }
             }
-            transform.rotation = Quaternion.Euler(0f, 0f, startPos);
+            transform.rotation = Quaternion.Euler(0f, 0f, angle);
         }    
     }
 }
